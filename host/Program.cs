@@ -34,7 +34,6 @@ public static class Program
 		EngineHost.RegisterScene(0, Program.Build);
 		SceneManager.LoadScene(0);
 		EngineHost.Frame();
-		EngineHost.Frame();
 	}
 
 	// OBJECT METHOD [ARGUMENT] taps, wait N, hit, gem, back.
