@@ -64,14 +64,14 @@ public static class Program
 		{
 			EngineHost.PressKey(KeyCode.Escape);
 		}
-		else if (GameObject.Find(words[0]) != null && words.Length > 1)
+		else if (words.Length > 1 && GameObject.Find(words[0]) is GameObject tapped)
 		{
 			object argument = null;
 			if (words.Length > 2)
 			{
 				argument = int.TryParse(words[2], out int n) ? n : bool.TryParse(words[2], out bool b) ? b : words[2];
 			}
-			GameObject.Find(words[0]).SendMessage(words[1], argument);
+			tapped.SendMessage(words[1], argument);
 		}
 		else
 		{
