@@ -130,6 +130,7 @@ public class GameManager : MonoBehaviour
 	}
 
     private bool ResurrectionVideo;
+    private int creditedRuby;
     private bool InterFlag;
     public bool isShowInter = false;
     public TimerText tt;
@@ -219,6 +220,7 @@ public class GameManager : MonoBehaviour
 		jo.Call<string>("showBanner", new object[] { 0 });
 		// Restores gems carried over from the previous death; BackHome sets this back to 0.
 		this.Ruby = PlayerPrefs.GetInt("RePlayRuby");
+		this.creditedRuby = this.ruby;
 		this.Score = 0;
 
         this.rewarded = false;
@@ -281,6 +283,7 @@ public class GameManager : MonoBehaviour
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		jo.Call<string>("showBanner", new object[] { 0 });
 		this.Ruby = 0;
+		this.creditedRuby = 0;
 		this.player.SuperStatus();
 		this.gameoverPanel.SetActive(false);
 		this.continuePanel.SetActive(false);
@@ -326,8 +329,9 @@ public class GameManager : MonoBehaviour
 			Utils.SetBestScore(score);
 		}
 		GPGSController.instance.ReportScore(Utils.GetBestScore());
-		// Gems from this run are credited on every game over, revived or not.
-		CurrencyController.CreditBalance(this.ruby);
+		// Only gems not yet credited are added, so a second game over in the same run adds none twice.
+		CurrencyController.CreditBalance(this.ruby - this.creditedRuby);
+		this.creditedRuby = this.ruby;
 		this.gameOverBestTxt.text = "最高分 " + Bravivio.Utils.GetBestScore();
 	}
 

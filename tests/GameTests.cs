@@ -125,11 +125,13 @@ public class GameTests
 		this.Do("GameManager StartGame", "wait 60", "GameManager ContinueGame");
 		Assert.NotEmpty(Bricks());
 		Assert.All(Bricks(), b => Assert.True(b.transform.localPosition.z >= 30f));
+		this.Gm.Ruby = 2;
 		this.Do("hit");
 		this.Gm.Score = 9;
 		this.Do("wait 250");
 		Assert.Equal("0", GameObject.Find("Countdown").GetComponent<Text>().text);
 		Assert.Equal("9", this.Gm.gameOverScoreTxt.text);
+		Assert.Equal(2, CurrencyController.GetBalance());
 		AdsSystem.GetInstance().IsOpen = false;
 		this.Do("GameManager ResurrectionPlay");
 		Assert.True(Shown("HomePanel"));
