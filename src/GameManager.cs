@@ -92,7 +92,7 @@ public class GameManager : MonoBehaviour
 	private int ruby;
 
     private bool rewarded;
-	private bool secondChange;
+	private bool secondChance;
 
 	public static GameManager instance;
 	public static int COUNT = 0;
@@ -163,15 +163,15 @@ public class GameManager : MonoBehaviour
 		int bg = Utils.GetCurrBg();
 		if(Utils.IsRandomBG())
 		{
-			List<int> used_bg_index = new List<int>();
+			List<int> ownedBgIndexes = new List<int>();
 			for (int i = 0; i < Utils.GetBgCount(); i++)
 			{
 				if (Utils.IsBuyBg(i))
 				{
-					used_bg_index.Add(i);
+					ownedBgIndexes.Add(i);
 				}
 			}
-			bg = used_bg_index[UnityEngine.Random.Range(0, used_bg_index.Count)];
+			bg = ownedBgIndexes[UnityEngine.Random.Range(0, ownedBgIndexes.Count)];
 		}
 		Utils.SetSelectedBgIndex(bg);
         Utils.SetCurrBg(bg);
@@ -224,7 +224,7 @@ public class GameManager : MonoBehaviour
 		this.Score = 0;
 
         this.rewarded = false;
-		this.secondChange = false;
+		this.secondChance = false;
 		this.gameState = GameManager.GameState.PLAYING;
 		this.homePanel.SetActive(false);
 		this.playPanel.SetActive(true);
@@ -557,16 +557,16 @@ public class GameManager : MonoBehaviour
 		Camera.main.backgroundColor = this.PipeColors [Utils.GetCurrBg ()];
 	}
 
-	private void SpawnAPipe(int count)
+	private void SpawnAPipe(int index)
 	{
-		Pipe pipe = UnityEngine.Object.Instantiate<Pipe>((count % 2 == 0) ? this.pipe1 : this.pipe2, this.pipeRegion);
+		Pipe pipe = UnityEngine.Object.Instantiate<Pipe>((index % 2 == 0) ? this.pipe1 : this.pipe2, this.pipeRegion);
 		// Segments are placed 20 units apart, beginning at z = -20.
-		pipe.transform.localPosition = new Vector3(0f, 0f, (float)(count * 20 - 20));
+		pipe.transform.localPosition = new Vector3(0f, 0f, (float)(index * 20 - 20));
 		pipe.transform.Find("ChildPipe").GetComponent<Renderer>().material = this.CurrPipeMat;
 		this.pipes.Add(pipe);
 	}
 
-	private int count;
+	private int colorBrickCount;
 	private double lastSpawnTime;
 	private void SpawnABrick()
 	{
@@ -616,22 +616,22 @@ public class GameManager : MonoBehaviour
 					this.lastPipe = p;
 				}
 			}
-			float num = (!(this.lastBrick == null)) ? (this.lastBrick.transform.localPosition.z + 16f) : 0f;
+			float nextBrickZ = (!(this.lastBrick == null)) ? (this.lastBrick.transform.localPosition.z + 16f) : 0f;
 			// Spawning stays at fewer than 4 bricks and stops once the next position would reach z
 			// = 40.
-			if (this.brickRegion.childCount < 4 && num < 40f)
+			if (this.brickRegion.childCount < 4 && nextBrickZ < 40f)
 			{
 				// At least 100 ms between spawns; after every 10 bricks a new color is picked.
 				if (CUtils.GetCurrentTimeInMills() - lastSpawnTime > 100)
 				{
-					if (count == 10)
+					if (colorBrickCount == 10)
 					{
-						count = 0;
+						colorBrickCount = 0;
 						this.colorIndex = UnityEngine.Random.Range(0, 6);
 					}
 					this.SpawnABrick();
 					lastSpawnTime = CUtils.GetCurrentTimeInMills();
-					count++;
+					colorBrickCount++;
 				}
 			}
 			this.SpeedChange();
@@ -709,7 +709,7 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Same revive path as a successful VideoComplete; the argument is ignored.
 	/// </summary>
-	public void give(string gg)
+	public void give(string message)
 	{
 		PlayerPrefs.SetInt("ResurrectionCount", 4);
 		player.SuperStatus();
@@ -722,7 +722,7 @@ public class GameManager : MonoBehaviour
 			});
 	}
 
-	private void bd()
+	private void StartPlaying()
 	{
 		gameState = GameState.PLAYING;
 	}
