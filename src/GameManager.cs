@@ -178,7 +178,7 @@ public class GameManager : MonoBehaviour
 		CurrPipeMat = PipeMaterials [bg];
 		Camera.main.backgroundColor = PipeColors [bg];
 		// When the continue countdown runs out it ends the run through OnTimeUp.
-		this.continueTimer.onCountDownComplete += new Action (this.OnTimeUp);
+		this.continueTimer.onCountDownComplete += this.OnTimeUp;
 		this.SpawnPipes();
 		this.SetPipeMaterial(0);
 		this.EvaluationBtn.onClick.AddListener(delegate() {
@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
 		this.gameState = GameManager.GameState.PLAYING;
 		this.homePanel.SetActive(false);
 		this.playPanel.SetActive(true);
-		this.colorIndex = UnityEngine.Random.Range(0, 6);
+		this.colorIndex = UnityEngine.Random.Range(0, NUM_COLOR);
 
 		// Each new run makes the single revive available again.
 		PlayerPrefs.SetInt("ResurrectionCount", 1);
@@ -561,7 +561,7 @@ public class GameManager : MonoBehaviour
 	{
 		Pipe pipe = UnityEngine.Object.Instantiate<Pipe>((index % 2 == 0) ? this.pipe1 : this.pipe2, this.pipeRegion);
 		// Segments are placed 20 units apart, beginning at z = -20.
-		pipe.transform.localPosition = new Vector3(0f, 0f, (float)(index * 20 - 20));
+		pipe.transform.localPosition = new Vector3(0f, 0f, index * 20 - 20);
 		pipe.transform.Find("ChildPipe").GetComponent<Renderer>().material = this.CurrPipeMat;
 		this.pipes.Add(pipe);
 	}
@@ -616,7 +616,7 @@ public class GameManager : MonoBehaviour
 					this.lastPipe = p;
 				}
 			}
-			float nextBrickZ = (!(this.lastBrick == null)) ? (this.lastBrick.transform.localPosition.z + 16f) : 0f;
+			float nextBrickZ = (this.lastBrick != null) ? (this.lastBrick.transform.localPosition.z + 16f) : 0f;
 			// Spawning stays at fewer than 4 bricks and stops once the next position would reach z
 			// = 40.
 			if (this.brickRegion.childCount < 4 && nextBrickZ < 40f)
@@ -627,7 +627,7 @@ public class GameManager : MonoBehaviour
 					if (colorBrickCount == 10)
 					{
 						colorBrickCount = 0;
-						this.colorIndex = UnityEngine.Random.Range(0, 6);
+						this.colorIndex = UnityEngine.Random.Range(0, NUM_COLOR);
 					}
 					this.SpawnABrick();
 					lastSpawnTime = CUtils.GetCurrentTimeInMills();
