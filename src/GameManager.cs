@@ -344,12 +344,12 @@ public class GameManager : MonoBehaviour
 			Debug.Log("gddqq------:" + gameObject.name);
 			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-			// When no video is ready, the first tap goes home and later taps also set the revive
-			// count to 4 so no revive is offered.
 			jo.Call<string>("showReward", new object[] { 1 });
         }
         else
         {
+			// When no video is ready, the first tap goes home and later taps also set the revive
+			// count to 4 so no revive is offered.
 			if (!ResurrectionVideo)
 			{
 				Debug.Log("222");
